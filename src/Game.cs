@@ -97,6 +97,7 @@ public class Game : MonoBehaviour
         }
 
         backgroundPrefab.CreateGameObjects(20, backgroundContainer.transform);
+        player.game = this;
         shakyCam.size = new Vector2(5f, 5f);
 
         gameType = Helper.SharedInstance().gameType;

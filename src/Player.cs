@@ -7,6 +7,7 @@ public class Player : MonoBehaviour
 {
 	public GameObject ship;
 	public TrailRenderer trail;
+	public Game game;
 
 	private bool dead = false;
 
@@ -19,6 +20,11 @@ public class Player : MonoBehaviour
 	{
 		if (dead)
 			return;
+	}
+
+	void OnCollisionEnter(Collision collision)
+	{
+		game.HandleShipCollision(collision);
 	}
 
 	public void Colorize(Obstacle obstacle)
