@@ -68,7 +68,7 @@ namespace UnityEngine
 
 		Vector3 HalfView(float distance)
 		{
-			float halfHeight = distance * Mathf.Tan(fieldOfView * 0.5f * Mathf.Deg2Rad);
+			float halfHeight = distance * System.MathF.Tan(fieldOfView * 0.5f * Mathf.Deg2Rad);
 			return new Vector3(halfHeight * Screen.width / Screen.height, halfHeight, distance);
 		}
 

@@ -86,7 +86,6 @@ namespace UnityEngine
 		public static int Max(int a, int b) { return System.Math.Max(a, b); }
 		public static float Max(float a, float b) { return System.MathF.Max(a, b); }
 		public static float Min(float a, float b) { return System.MathF.Min(a, b); }
-		public static float Tan(float f) { return System.MathF.Tan(f); }
 		public static float Atan(float f) { return System.MathF.Atan(f); }
 	}
 
