@@ -148,10 +148,10 @@ public class Menu : MonoBehaviour
 			animateSpeed = 0.15f;
 
 			Vector3 anglesTo = lineChaserButton.transform.localEulerAngles;
-			// Easing raw Euler angles can take the long way round when they wrap past 360.
-			anglesTo.x += (lineChaserButtonDefaultAngles.x - anglesTo.x) * animateSpeed;
-			anglesTo.y += (lineChaserButtonDefaultAngles.y - anglesTo.y) * animateSpeed;
-			anglesTo.z += (lineChaserButtonDefaultAngles.z - anglesTo.z) * animateSpeed;
+			// Eases by the shortest turn, as the angles read back wrap to [0, 360).
+			anglesTo.x += Mathf.DeltaAngle(anglesTo.x, lineChaserButtonDefaultAngles.x) * animateSpeed;
+			anglesTo.y += Mathf.DeltaAngle(anglesTo.y, lineChaserButtonDefaultAngles.y) * animateSpeed;
+			anglesTo.z += Mathf.DeltaAngle(anglesTo.z, lineChaserButtonDefaultAngles.z) * animateSpeed;
 			lineChaserButton.transform.localEulerAngles = anglesTo;
 		}
 

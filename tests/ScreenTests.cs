@@ -30,7 +30,10 @@ public class ScreenTests : SceneTest
 	public void MainMenuButtonsOpenTheirScenes(string button, int scene)
 	{
 		Engine.Load(0);
-		Run("wait 60", "tap " + button, "wait 10");
+		Run("wait 20");
+		// The line-chaser button eases back the 50 degrees of its tilt, not the long way round.
+		Assert.InRange(Mathf.DeltaAngle(0, Find<Menu>().lineChaserButton.transform.localEulerAngles.z), -50f, -1f);
+		Run("wait 40", "tap " + button, "wait 10");
 
 		Assert.Equal(scene, Engine.scene);
 		if (scene == 1)

@@ -135,8 +135,17 @@ namespace UnityEngine
 		internal Transform parentTransform;
 		internal readonly List<Transform> children = new List<Transform>();
 		public Vector3 localPosition;
-		public Vector3 localEulerAngles;
+		Vector3 angles;
 		public Vector3 localScale = new Vector3(1, 1, 1);
+
+		/// <summary>
+		/// Read back, as the engine does, with each angle in [0, 360).
+		/// </summary>
+		public Vector3 localEulerAngles
+		{
+			get { return new Vector3(Wrap(angles.x), Wrap(angles.y), Wrap(angles.z)); }
+			set { angles = value; }
+		}
 
 		/// <summary>
 		/// Setting it keeps the world position.
@@ -235,12 +244,12 @@ namespace UnityEngine
 		{
 			Vector3 f = turn(Vector3.forward), r = turn(Vector3.right), u = turn(Vector3.up);
 			float x = System.MathF.Asin(System.Math.Clamp(-f.y, -1f, 1f)), y = System.MathF.Atan2(f.x, f.z), z = System.MathF.Atan2(r.y, u.y);
-			return new Vector3(Wrap(x), Wrap(y), Wrap(z));
+			return new Vector3(Wrap(x / Mathf.Deg2Rad), Wrap(y / Mathf.Deg2Rad), Wrap(z / Mathf.Deg2Rad));
 		}
 
-		static float Wrap(float radians)
+		static float Wrap(float degrees)
 		{
-			float degrees = radians / Mathf.Deg2Rad % 360f;
+			degrees %= 360f;
 			return degrees < 0 ? degrees + 360f : degrees;
 		}
 	}

@@ -87,6 +87,15 @@ namespace UnityEngine
 		public static float Max(float a, float b) { return System.MathF.Max(a, b); }
 		public static float Min(float a, float b) { return System.MathF.Min(a, b); }
 		public static float Atan(float f) { return System.MathF.Atan(f); }
+
+		/// <summary>
+		/// The shortest turn from current to target, in [-180, 180].
+		/// </summary>
+		public static float DeltaAngle(float current, float target)
+		{
+			float delta = ((target - current) % 360f + 360f) % 360f;
+			return delta > 180f ? delta - 360f : delta;
+		}
 	}
 
 	/// <summary>
