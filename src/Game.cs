@@ -166,7 +166,7 @@ public class Game : MonoBehaviour
 
         // Speed scales with level: level 1 gives 0, level 5 gives 2, then a random value between a
         // quarter and all of it, with a random sign.
-        float rotationSpeed = ((float)level - 1f) * 0.5f;
+        float rotationSpeed = (level - 1f) * 0.5f;
         rotationSpeed = Mathf.Max(rotationSpeed, 0f);
         rotationSpeed = Random.Range(rotationSpeed * 0.25f, rotationSpeed);
         rotationSpeed = Random.Range(0, 100) < 50 ? rotationSpeed : -rotationSpeed;
@@ -363,7 +363,7 @@ public class Game : MonoBehaviour
     {
         // Scales per-frame amounts to a 60 fps frame, so turn and forward speed stay the same at
         // other frame rates.
-        float normalisedDeltaTime = Time.deltaTime / 0.0166666675f;
+        float normalisedDeltaTime = Time.deltaTime / (1f / 60f);
         float playerRotationAmount = 8f * normalisedDeltaTime;
         float playerSpeedAmount = 1f * normalisedDeltaTime;
 
