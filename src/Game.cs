@@ -183,9 +183,9 @@ public class Game : MonoBehaviour
         // last of the run is spaced closer together.
         if (level == 3 && gates >= 5)
         {
-            float yAngle = (gates % 2 == 0) ? 60f : -60f;
-            yAngle += Random.Range(-10f, 10f);
-            obstacle.anglesTarget.x = 135f + yAngle;
+            float xAngle = (gates % 2 == 0) ? 60f : -60f;
+            xAngle += Random.Range(-10f, 10f);
+            obstacle.anglesTarget.x = 135f + xAngle;
             obstacle.rotationSpeed = 0f;
 
             if (gates > 5)
@@ -196,9 +196,9 @@ public class Game : MonoBehaviour
         // remain.
         if (level == 6 && gates >= 20)
         {
-            float yAngle = (gates % 2 == 0) ? 60f : -60f;
-            yAngle += Random.Range(-10f, 10f);
-            obstacle.anglesTarget.x = 315f + yAngle;
+            float xAngle = (gates % 2 == 0) ? 60f : -60f;
+            xAngle += Random.Range(-10f, 10f);
+            obstacle.anglesTarget.x = 315f + xAngle;
             obstacle.rotationSpeed = 0f;
 
             if (gates > 20)
