@@ -161,10 +161,10 @@ public class Helper
 
         GameObject parent = gameObject;
 
-        for (int z = 0; z < (parent.transform.childCount + 1); z++)
+        for (int i = 0; i < (parent.transform.childCount + 1); i++)
         {
-            if (z >= 1)
-                gameObject = parent.transform.GetChild(z - 1).gameObject;
+            if (i >= 1)
+                gameObject = parent.transform.GetChild(i - 1).gameObject;
 
             Vector3 touchPos = Input.mousePosition;
             // Projects the touch to the depth of the object being tested.
@@ -204,10 +204,10 @@ public class Helper
     {
         GameObject parent = gameObject;
 
-        for (int z = 0; z < (parent.transform.childCount + 1); z++)
+        for (int i = 0; i < (parent.transform.childCount + 1); i++)
         {
-            if (z >= 1)
-                gameObject = parent.transform.GetChild(z - 1).gameObject;
+            if (i >= 1)
+                gameObject = parent.transform.GetChild(i - 1).gameObject;
 
             Renderer renderer = gameObject.GetComponent<Renderer>();
 
